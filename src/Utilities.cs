@@ -22,8 +22,8 @@ namespace Music_Writer
         public static int GetChordRoot(int m, SheetMusic music)
         {
             List<SheetMusic.Note> notes = music.Measure(m);
-            // Index is pitch class 0-11 from pitch % 12; each slot sums the time of every note of
-            // that class in the measure.
+            // Index is pitch class 0-11 from pitch % 12; each slot sums the length of every note
+            // of that class in the measure.
             int[] length = new int[12];
             int pos;
             foreach (SheetMusic.Note note in notes) //loops through the notes in the measure
@@ -31,7 +31,7 @@ namespace Music_Writer
                 // Assumes pitch is non-negative; a negative pitch would give a negative index and
                 // throw.
                 pos = (note.pitch % 12);
-                length[pos] += note.time;
+                length[pos] += note.length;
             }
             Dictionary<int, int> dict = new Dictionary<int, int>();
 
