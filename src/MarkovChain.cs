@@ -7,11 +7,11 @@ namespace Music_Writer
     public class MarkovChain 
     {
         //This is a dictionary of states with each state having an array of probabilites for each action
-        private Dictionary<int, Single[]> Probabilities;
+        private Dictionary<long, Single[]> Probabilities;
         /// <summary>
         /// Counts per state before normalizing. Probabilities is rebuilt from these.
         /// </summary>
-        private Dictionary<int, int[]> TrainingData;
+        private Dictionary<long, int[]> TrainingData;
         //The overall if there is missing data in the training.
         private int[] OverallData;
         private Single[] OverallProbabilites;
@@ -21,23 +21,23 @@ namespace Music_Writer
 
         Random numGen = new Random();
 
-        private int states = 1;
+        private long states = 1;
         private int actions = 1;
         private int lengthOfChain = 1;
 
 
         public MarkovChain()
         {
-            Probabilities = new Dictionary<int, Single[]>();
+            Probabilities = new Dictionary<long, Single[]>();
             OverallProbabilites = new Single[actions];
-            TrainingData = new Dictionary<int, int[]>();
+            TrainingData = new Dictionary<long, int[]>();
             OverallData = new int[actions];
         }
 
-        public MarkovChain(int statesIn, int actionsIn, int chainLength)
+        public MarkovChain(long statesIn, int actionsIn, int chainLength)
         {
-            Probabilities = new Dictionary<int, Single[]>();
-            TrainingData = new Dictionary<int, int[]>();
+            Probabilities = new Dictionary<long, Single[]>();
+            TrainingData = new Dictionary<long, int[]>();
             OverallData = new int[actionsIn];
             OverallProbabilites = new Single[actionsIn];
             states = statesIn;
@@ -49,7 +49,7 @@ namespace Music_Writer
         /// Trains the full state and then each shorter history suffix. The state and the action
         /// must be below the sizes given at construction. Out-of-range input is logged and ignored.
         /// </summary>
-        public void Train(int state, int action)
+        public void Train(long state, int action)
         {
             Normalized = false;
             if (state >= states)
@@ -79,14 +79,14 @@ namespace Music_Writer
                 }
 
                 //This allows the chains to be of any Length
-                int stateBefore = state;
+                long stateBefore = state;
                 // Strips leading digits until the value changes. With base 13 and order 3, state
                 // 410 (digits 2,5,7) also trains 72 (5,7) and 7 (7). After the last digit the
                 // state becomes -1 and the loop ends. State 0 is trained only when it is passed in
                 // directly.
                 while (stateBefore == state)
                 {
-                    state %= (int)Math.Pow(actions + 1, modLength);
+                    state %= (long)Math.Pow(actions + 1, modLength);
                     modLength--;
                     if (modLength < 0)
                     {
@@ -107,7 +107,7 @@ namespace Music_Writer
         {
             //Takes the training data and turns the counts into probabilities
             int sum = 0;
-            foreach (int state in TrainingData.Keys)
+            foreach (long state in TrainingData.Keys)
             {
                 if (!Probabilities.ContainsKey(state))
                 {
@@ -162,7 +162,7 @@ namespace Music_Writer
         /// Returns -1 for a state outside the range. Callers that add 1 and encode it will then
         /// corrupt their state.
         /// </summary>
-        public int NextAction(int state)
+        public int NextAction(long state)
         {
             //Returns the next action given the state
             if (state >= states)
@@ -215,7 +215,7 @@ namespace Music_Writer
         public void Print()
         {
             Console.WriteLine("Training Data");
-            foreach (int state in TrainingData.Keys)
+            foreach (long state in TrainingData.Keys)
             {
                 for (int i = 0; i < actions; i++)
                 {
@@ -226,7 +226,7 @@ namespace Music_Writer
             Console.WriteLine("Probabilities");
             // Expects Normalize to have run after the last Train. A state with no probability row
             // would throw here.
-            foreach (int state in TrainingData.Keys)
+            foreach (long state in TrainingData.Keys)
             {
                 for (int i = 0; i < actions; i++)
                 {

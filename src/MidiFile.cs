@@ -150,10 +150,10 @@ namespace Music_Writer
         {
             if (!ChainsCreated)
             {
-                ChordChain = new MarkovChain((int)Math.Pow(13, chordChainOrder), 12, chordChainOrder);
-                rhythmChain = new MarkovChain((int)Math.Pow(33, rhythmChainOrder), 32, rhythmChainOrder);
-                pitchChain = new MarkovChain((int)Math.Pow(13, pitchChainOrder), 12, pitchChainOrder);
-                octaveChain = new MarkovChain((int)Math.Pow(12, octaveChainOrder), 11, octaveChainOrder);
+                ChordChain = new MarkovChain((long)Math.Pow(13, chordChainOrder), 12, chordChainOrder);
+                rhythmChain = new MarkovChain((long)Math.Pow(33, rhythmChainOrder), 32, rhythmChainOrder);
+                pitchChain = new MarkovChain((long)Math.Pow(13, pitchChainOrder), 12, pitchChainOrder);
+                octaveChain = new MarkovChain((long)Math.Pow(12, octaveChainOrder), 11, octaveChainOrder);
                 ChainsCreated = true;
             }
 
@@ -231,22 +231,22 @@ namespace Music_Writer
 
                 // The state starts at 0 for each file, so every song trains from an empty history.
                 int[] chords = new int[numberOfMeasures];
-                int state = 0;
+                long state = 0;
                 for (int i = 0; i < numberOfMeasures; i++)
                 {
                     chords[i] = Utilities.GetChordRoot(i, song);
                     ChordChain.Train(state, chords[i]);
                     // Drops the oldest digit and appends the new one. For order 3 with state 2,5,7
                     // and chord 4, the state keeps 5,7 and then becomes 5,7,5.
-                    state %= (int)Math.Pow(13, chordChainOrder - 1);
+                    state %= (long)Math.Pow(13, chordChainOrder - 1);
                     state *= 13;
                     state += chords[i] + 1;
                 }
                 ChordChain.Normalize();
 
-                int state2 = 0;
-                int state3 = 0;
-                int state4 = 0;
+                long state2 = 0;
+                long state3 = 0;
+                long state4 = 0;
                 int lastNoteEnd = 0;
 
                 for (int measure = 0; measure < numberOfMeasures; measure++)
@@ -265,7 +265,7 @@ namespace Music_Writer
                         {
                             action = Utilities.LengthToRhythym(ppqn, note.time - lastNoteEnd, true);
                             rhythmChain.Train(state2, action);
-                            state2 %= (int)Math.Pow(33, rhythmChainOrder - 1);
+                            state2 %= (long)Math.Pow(33, rhythmChainOrder - 1);
                             state2 *= 33;
                             state2 += action + 1;
 
@@ -275,7 +275,7 @@ namespace Music_Writer
 
                         action = Utilities.LengthToRhythym(ppqn, note.length, false);
                         rhythmChain.Train(state2, action);
-                        state2 %= (int)Math.Pow(33, rhythmChainOrder - 1);
+                        state2 %= (long)Math.Pow(33, rhythmChainOrder - 1);
                         state2 *= 33;
                         state2 += action + 1;
                         // lastNoteEnd is carried across measures and is not reset per file. A note
@@ -292,7 +292,7 @@ namespace Music_Writer
                             pitchInwardMeasure += 12;
                         }
                         pitchChain.Train(state3, pitchInwardMeasure);
-                        state3 %= (int)Math.Pow(13, pitchChainOrder - 1);
+                        state3 %= (long)Math.Pow(13, pitchChainOrder - 1);
                         state3 *= 13;
                         state3 += pitchInwardMeasure + 1;
 
@@ -301,7 +301,7 @@ namespace Music_Writer
                         int octave = 0;
                         octave = Utilities.Octave(note.pitch);
                         octaveChain.Train(state4, octave);
-                        state4 %= (int)Math.Pow(12, octaveChainOrder - 1);
+                        state4 %= (long)Math.Pow(12, octaveChainOrder - 1);
                         state4 *= 12;
                         state4 += octave + 1;
                     }
@@ -332,27 +332,27 @@ namespace Music_Writer
             
             // Chords are drawn first, one per measure, so every note knows its root.
             int[] chords = new int[length];
-            int state = 0;
+            long state = 0;
             for (int i = 0; i < length; i++)
             {
                 chords[i] = ChordChain.NextAction(state);
-                state %= (int)Math.Pow(13, chordChainOrder - 1);
+                state %= (long)Math.Pow(13, chordChainOrder - 1);
                 state *= 13;
                 state += chords[i] + 1;
             }
 
 
             #region Song Creation
-            int state2 = 0;
-            int pitchState = 0;
-            int octaveState = 0;
+            long state2 = 0;
+            long pitchState = 0;
+            long octaveState = 0;
 
             // Notes are generated until 4 beats times length measures have passed. The last note
             // may run past that end.
             while (time < ppqn * 4 * length) // For 4/4 time
             {
                 int action = rhythmChain.NextAction(state2);
-                state2 %= (int)Math.Pow(33, rhythmChainOrder - 1);
+                state2 %= (long)Math.Pow(33, rhythmChainOrder - 1);
                 state2 *= 33;
                 state2 += action + 1;
                 float noteLength = Utilities.RhythmToLength(action);
@@ -365,7 +365,7 @@ namespace Music_Writer
 
                     int pitch;
                     pitch = pitchChain.NextAction(pitchState);
-                    pitchState %= (int)Math.Pow(13, pitchChainOrder - 1);
+                    pitchState %= (long)Math.Pow(13, pitchChainOrder - 1);
                     pitchState *= 13;
                     pitchState += pitch + 1;
 
@@ -375,7 +375,7 @@ namespace Music_Writer
 
                     int octave = 0;
                     octave = octaveChain.NextAction(octaveState);
-                    octaveState %= (int)Math.Pow(12, octaveChainOrder - 1);
+                    octaveState %= (long)Math.Pow(12, octaveChainOrder - 1);
                     octaveState *= 12;
                     octaveState += octave + 1;
 

@@ -74,7 +74,7 @@ namespace Music_Writer.Tests
             string log;
             using (Form1 form = ShownForm(destination))
             {
-                Field<ComboBox>(form, "comboBoxChord").Text = "2";
+                Field<ComboBox>(form, "comboBoxRhythm").Text = "10";
                 Field<ComboBox>(form, "comboBoxPitch").Text = "1";
                 Field<ComboBox>(form, "comboBoxOctave").Text = "4";
                 log = Logged(() =>
@@ -82,12 +82,13 @@ namespace Music_Writer.Tests
                     Field<Button>(form, "buttonLearn").PerformClick();
                     Field<Button>(form, "buttonCompose").PerformClick();
                 });
-                // The empty Rhythm box keeps the default order.
-                Assert.Equal(3, Field<int>(Field<MidiFile>(form, "midi"), "rhythmChainOrder"));
+                // The empty Chord box keeps the default order.
+                Assert.Equal(3, Field<int>(Field<MidiFile>(form, "midi"), "chordChainOrder"));
             }
 
             Assert.Contains("Error loading the file:", log);
             Assert.DoesNotContain("error code", log);
+            Assert.DoesNotContain("Error state", log);
             int ppqn;
             var notes = MidiBytes.Read(destination, out ppqn);
             Assert.Equal(48, ppqn);

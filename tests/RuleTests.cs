@@ -65,5 +65,17 @@ namespace Music_Writer.Tests
             Assert.Equal(3, chain.NextAction(11));
             Assert.Equal(-1, chain.NextAction(25));
         }
+
+        [Fact]
+        public void AnOrderTenRhythmChainLearnsStatesAboveIntRange()
+        {
+            // Sized as MidiFile sizes the rhythm chain for order 10.
+            var chain = new MarkovChain((long)System.Math.Pow(33, 10), 32, 10);
+            long state = (long)System.Math.Pow(33, 9) * 5 + 7;
+            chain.Train(state, 17);
+
+            Assert.True(state > int.MaxValue);
+            Assert.Equal(17, chain.NextAction(state));
+        }
     }
 }
