@@ -1,4 +1,5 @@
-using System.Linq;
+using System;
+using System.IO;
 using Xunit;
 
 namespace Music_Writer.Tests
@@ -64,6 +65,17 @@ namespace Music_Writer.Tests
             // State 11 (history 2,1) was never trained.
             Assert.Equal(3, chain.NextAction(11));
             Assert.Equal(-1, chain.NextAction(25));
+
+            // Print lists each trained state's counts, then its probabilities.
+            chain.Train(7, 1);
+            chain.Normalize();
+            TextWriter console = Console.Out;
+            var printed = new StringWriter();
+            Console.SetOut(printed);
+            chain.Print();
+            Console.SetOut(console);
+            Assert.Contains("0  1  0  1  ", printed.ToString());
+            Assert.Contains("0  0.5  0  0.5  ", printed.ToString());
         }
 
         [Fact]
