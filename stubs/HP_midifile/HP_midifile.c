@@ -143,14 +143,20 @@ int HP_Free(int h)
 	return HP_ERR_NONE;
 }
 
-int HP_ReadEvent(int h, int *id, int *chan, int *time, int *type)
+static hp_file *get_indexed(int h)
 {
 	hp_file *f = get(h);
+	if (f && !f->indexed)
+		build_index(f);
+	return f;
+}
+
+int HP_ReadEvent(int h, int *id, int *chan, int *time, int *type)
+{
+	hp_file *f = get_indexed(h);
 	hp_event *e;
 	if (!f)
 		return HP_ERR_HANDLE;
-	if (!f->indexed)
-		build_index(f);
 	if (f->next >= f->count)
 		return HP_ERR_NO_EVENT;
 	e = &f->events[f->next];
@@ -163,12 +169,10 @@ int HP_ReadEvent(int h, int *id, int *chan, int *time, int *type)
 
 int HP_ReadNote(int h, int id, int *time, int *chan, int *note, int *velocity, int *length)
 {
-	hp_file *f = get(h);
+	hp_file *f = get_indexed(h);
 	hp_event *e;
 	if (!f)
 		return HP_ERR_HANDLE;
-	if (!f->indexed)
-		build_index(f);
 	if (id < 0 || id >= f->count || f->events[id].type != HP_NOTE)
 		return HP_ERR_NOT_NOTE;
 	e = &f->events[id];
