@@ -75,7 +75,7 @@ namespace Music_Writer.Tests
             chain.Print();
             Console.SetOut(console);
             Assert.Contains("0  1  0  1  ", printed.ToString());
-            Assert.Contains("0  0.5  0  0.5  ", printed.ToString());
+            Assert.Contains("0  " + 0.5f + "  0  " + 0.5f + "  ", printed.ToString());
         }
 
         [Fact]
