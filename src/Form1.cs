@@ -20,6 +20,11 @@ namespace Music_Writer
         {
             // Each Learn builds a new MidiFile from the chosen folder, so chains learned from an
             // earlier Learn are not kept. Every file in the folder is read as MIDI.
+            if (folder == null)
+            {
+                Console.WriteLine("Select Training Songs first");
+                return;
+            }
             midi = new MidiFile(folder, textBoxOut.Text);
             // An empty combo box keeps the MidiFile default order of 3.
             if (comboBoxChord.Text != "")
@@ -56,6 +61,11 @@ namespace Music_Writer
         /// </summary>
         private void buttonCompose_Click(object sender, EventArgs e)
         {
+            if (midi == null)
+            {
+                Console.WriteLine("Learn must run first");
+                return;
+            }
             midi.Dest = textBoxOut.Text;
             // 48 ticks per quarter note and 12 measures of 4/4.
             midi.ProduceSong(48, 12);

@@ -119,6 +119,22 @@ namespace Music_Writer.Tests
         }
 
         [Fact]
+        public void LearnBeforeAFolderIsChosenAndComposeBeforeLearnAreLoggedNotCrashes()
+        {
+            using (var form = new Form1())
+            {
+                form.Show();
+                string log = Logged(() =>
+                {
+                    Field<Button>(form, "buttonLearn").PerformClick();
+                    Field<Button>(form, "buttonCompose").PerformClick();
+                });
+                Assert.Contains("Select Training Songs first", log);
+                Assert.Contains("Learn must run first", log);
+            }
+        }
+
+        [Fact]
         public void EveryOrderBoxSwallowsTypedKeys()
         {
             using (Form1 form = ShownForm(""))
