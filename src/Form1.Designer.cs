@@ -89,6 +89,7 @@ namespace Music_Writer
             // 
             // comboBoxChord
             // 
+            this.comboBoxChord.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.comboBoxChord.Items.AddRange(new object[] {
             "1",
             "2",
@@ -153,6 +154,7 @@ namespace Music_Writer
             // 
             // comboBoxOctave
             // 
+            this.comboBoxOctave.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.comboBoxOctave.Items.AddRange(new object[] {
             "1",
             "2",
@@ -172,6 +174,7 @@ namespace Music_Writer
             // 
             // comboBoxPitch
             // 
+            this.comboBoxPitch.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.comboBoxPitch.Items.AddRange(new object[] {
             "1",
             "2",
@@ -191,6 +194,7 @@ namespace Music_Writer
             // 
             // comboBoxRhythm
             // 
+            this.comboBoxRhythm.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.comboBoxRhythm.Items.AddRange(new object[] {
             "1",
             "2",

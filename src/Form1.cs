@@ -72,8 +72,9 @@ namespace Music_Writer
         }
 
         /// <summary>
-        /// Shared by all four order boxes. Swallowing keystrokes means the text can only be empty
-        /// or a listed value from 1 to 10, so Convert.ToInt32 always gets a number.
+        /// Shared by all four order boxes. They are drop-down lists and swallow keystrokes, so the
+        /// text can only be empty or a listed value from 1 to 10, and Convert.ToInt32 always gets a
+        /// number.
         /// </summary>
         private void comboBoxChord_KeyPress(object sender, KeyPressEventArgs e)
         {
