@@ -95,7 +95,7 @@ namespace Music_Writer
         public void RemoveNote(Note n)
         {
             int start = n.time / (TPQN * BPM);
-            int end = (n.length + n.time % (TPQN * BPM)) / (TPQN * BPM);
+            int end = (n.length - 1 + n.time % (TPQN * BPM)) / (TPQN * BPM);
             for (int i = end; i > -1; i--)
             {
                 song[start + i].Remove(n);

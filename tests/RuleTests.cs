@@ -42,7 +42,7 @@ namespace Music_Writer.Tests
         }
 
         [Fact]
-        public void ANoteAcrossABarlineSitsInBothMeasures()
+        public void ANoteAcrossABarlineSitsInBothMeasuresAndIsRemovedFromBoth()
         {
             var song = new SheetMusic(3, 48);
             song.AddNote(Note(180, 30, 60));
@@ -50,6 +50,12 @@ namespace Music_Writer.Tests
             Assert.Single(song.Measure(0));
             Assert.Single(song.Measure(1));
             Assert.Empty(song.Measure(2));
+
+            // A note that fills the last measure ends on the song's last barline.
+            song.AddNote(Note(384, 192, 64));
+            song.RemoveNote(Note(180, 30, 60));
+            song.RemoveNote(Note(384, 192, 64));
+            Assert.All(new[] { 0, 1, 2 }, m => Assert.Empty(song.Measure(m)));
         }
 
         [Fact]
