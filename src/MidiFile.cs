@@ -172,7 +172,8 @@ namespace Music_Writer
 
             foreach(FileInfo file in files)
             {
-                // Library errors are only logged, and processing of the file goes on.
+                // A file that fails to load is logged and skipped; other library errors are only
+                // logged, and processing of the file goes on.
                 errorCode = (int)HP_MIDIFILE.HP_ERR_NONE;
                 hphandle = HP_Init();
                 if (hphandle == 0)
@@ -183,6 +184,8 @@ namespace Music_Writer
                 if (errorCode != (int)HP_MIDIFILE.HP_ERR_NONE)
                 {
                     Console.WriteLine("Error loading the file: {0}", errorCode);
+                    HP_Free(hphandle);
+                    continue;
                 }
 
                 errorCode = HP_ReadPPQN(hphandle, &ppqn);
