@@ -84,7 +84,10 @@ namespace Music_Writer
         {
             set
             {
-                chordChainOrder = value;
+                if (!ChainsCreated)
+                {
+                    chordChainOrder = value;
+                }
                 Console.Write(chordChainOrder);
             }
         }
@@ -92,21 +95,30 @@ namespace Music_Writer
         {
             set
             {
-                rhythmChainOrder = value;
+                if (!ChainsCreated)
+                {
+                    rhythmChainOrder = value;
+                }
             }
         }
         public int PitchChainOrder
         {
             set
             {
-                pitchChainOrder = value;
+                if (!ChainsCreated)
+                {
+                    pitchChainOrder = value;
+                }
             }
         }
         public int OctaveChainOrder
         {
             set
             {
-                octaveChainOrder = value;
+                if (!ChainsCreated)
+                {
+                    octaveChainOrder = value;
+                }
             }
         }
         public string Dest
@@ -143,8 +155,8 @@ namespace Music_Writer
         /// <summary>
         /// Chain sizes come from a state encoding in which each past action is one digit stored as
         /// action+1 in base actions+1. Digit 0 means no history yet. With order 3, chords use 13^3
-        /// = 2197 states. The chains are sized only once, so later order changes do not resize
-        /// them.
+        /// = 2197 states. The chains are sized only once, so the order setters change nothing
+        /// after the first Learn.
         /// </summary>
         public unsafe void Learn()
         {

@@ -135,6 +135,24 @@ namespace Music_Writer.Tests
         }
 
         [Fact]
+        public void AnOrderSetAfterLearnKeepsTheOrderTheChainsWereSizedFor()
+        {
+            WriteTrainingSongs();
+            string destination = Path.Combine(songs, "song.mid");
+            var midi = new MidiFile(songs, destination);
+            string log = Logged(() =>
+            {
+                midi.Learn();
+                midi.RhythmChainOrder = 10;
+                midi.Learn();
+                midi.ProduceSong(48, 12);
+            });
+
+            Assert.DoesNotContain("Error state", log);
+            Assert.True(File.Exists(destination));
+        }
+
+        [Fact]
         public void EveryOrderBoxSwallowsTypedKeys()
         {
             using (Form1 form = ShownForm(""))
