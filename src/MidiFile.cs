@@ -396,9 +396,14 @@ namespace Music_Writer
 
 
 
-                    // The MIDI note number is octave*12 plus the pitch class. Notes go on channel
-                    // 2 at velocity 127.
-                    HP_InsertNote(hphandle, time, (int)(noteLength * ppqn), octave * 12 + pitch, 2, 127);
+                    // The MIDI note number is octave*12 plus the pitch class, an octave lower where
+                    // that passes MIDI's highest note, 127. Notes go on channel 2 at velocity 127.
+                    int noteNumber = octave * 12 + pitch;
+                    if (noteNumber > 127)
+                    {
+                        noteNumber -= 12;
+                    }
+                    HP_InsertNote(hphandle, time, (int)(noteLength * ppqn), noteNumber, 2, 127);
                     time += (int)(noteLength * ppqn);
 
                 }
