@@ -260,7 +260,7 @@ namespace Music_Writer
                 }
             }
             //Default
-            return dict[length[11]];
+            return dict[length[0]];
         }
 
         //
@@ -321,7 +321,7 @@ namespace Music_Writer
                 }
                 return 9;
             }
-            else if (num > 0.825f)
+            else if (num > 0.875f)
             {
                 if (rest)
                 {
