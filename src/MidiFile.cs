@@ -212,7 +212,6 @@ namespace Music_Writer
                     Console.WriteLine("Error getting song length: {0}", errorCode);
                 }
                 //ALWAYS ASSUMING IN 4/4!!!!!
-                int handle = hphandle;
                 int MIDIId = 0;
                 int MIDITime = 0;
                 int MIDIChan = 0;
@@ -227,7 +226,7 @@ namespace Music_Writer
 
                 // Reads events until the library returns a non-zero code. Only note events go into
                 // the sheet.
-                while (HP_ReadEvent(handle, &MIDIId, &MIDIChan, &MIDITime, &MIDIType) == (int)HP_MIDIFILE.HP_ERR_NONE)
+                while (HP_ReadEvent(hphandle, &MIDIId, &MIDIChan, &MIDITime, &MIDIType) == (int)HP_MIDIFILE.HP_ERR_NONE)
                 {
                     if (MIDIType == (int)HP_MIDIFILE.HP_NOTE)
                     {
@@ -259,9 +258,9 @@ namespace Music_Writer
                 }
                 ChordChain.Normalize();
 
-                long state2 = 0;
-                long state3 = 0;
-                long state4 = 0;
+                long rhythmState = 0;
+                long pitchState = 0;
+                long octaveState = 0;
                 int lastNoteEnd = 0;
 
                 for (int measure = 0; measure < numberOfMeasures; measure++)
@@ -279,20 +278,20 @@ namespace Music_Writer
                         if (note.time > lastNoteEnd)
                         {
                             action = Utilities.LengthToRhythym(ppqn, note.time - lastNoteEnd, true);
-                            rhythmChain.Train(state2, action);
-                            state2 %= (long)Math.Pow(33, rhythmChainOrder - 1);
-                            state2 *= 33;
-                            state2 += action + 1;
+                            rhythmChain.Train(rhythmState, action);
+                            rhythmState %= (long)Math.Pow(33, rhythmChainOrder - 1);
+                            rhythmState *= 33;
+                            rhythmState += action + 1;
 
                         }
                         
                         
 
                         action = Utilities.LengthToRhythym(ppqn, note.length, false);
-                        rhythmChain.Train(state2, action);
-                        state2 %= (long)Math.Pow(33, rhythmChainOrder - 1);
-                        state2 *= 33;
-                        state2 += action + 1;
+                        rhythmChain.Train(rhythmState, action);
+                        rhythmState %= (long)Math.Pow(33, rhythmChainOrder - 1);
+                        rhythmState *= 33;
+                        rhythmState += action + 1;
                         // lastNoteEnd is carried across measures and is not reset per file. A note
                         // that overlaps the previous one produces no rest.
                         lastNoteEnd = note.time + note.length;
@@ -306,19 +305,19 @@ namespace Music_Writer
                         {
                             pitchInwardMeasure += 12;
                         }
-                        pitchChain.Train(state3, pitchInwardMeasure);
-                        state3 %= (long)Math.Pow(13, pitchChainOrder - 1);
-                        state3 *= 13;
-                        state3 += pitchInwardMeasure + 1;
+                        pitchChain.Train(pitchState, pitchInwardMeasure);
+                        pitchState %= (long)Math.Pow(13, pitchChainOrder - 1);
+                        pitchState *= 13;
+                        pitchState += pitchInwardMeasure + 1;
 
 
 
                         int octave = 0;
                         octave = Utilities.Octave(note.pitch);
-                        octaveChain.Train(state4, octave);
-                        state4 %= (long)Math.Pow(12, octaveChainOrder - 1);
-                        state4 *= 12;
-                        state4 += octave + 1;
+                        octaveChain.Train(octaveState, octave);
+                        octaveState %= (long)Math.Pow(12, octaveChainOrder - 1);
+                        octaveState *= 12;
+                        octaveState += octave + 1;
                     }
 
                 }
@@ -358,7 +357,7 @@ namespace Music_Writer
 
 
             #region Song Creation
-            long state2 = 0;
+            long rhythmState = 0;
             long pitchState = 0;
             long octaveState = 0;
 
@@ -366,10 +365,10 @@ namespace Music_Writer
             // may run past that end.
             while (time < ppqn * 4 * length) // For 4/4 time
             {
-                int action = rhythmChain.NextAction(state2);
-                state2 %= (long)Math.Pow(33, rhythmChainOrder - 1);
-                state2 *= 33;
-                state2 += action + 1;
+                int action = rhythmChain.NextAction(rhythmState);
+                rhythmState %= (long)Math.Pow(33, rhythmChainOrder - 1);
+                rhythmState *= 33;
+                rhythmState += action + 1;
                 float noteLength = Utilities.RhythmToLength(action);
                 // A negative length from RhythmToLength marks a rest, and its size is the absolute
                 // value in quarter notes.
