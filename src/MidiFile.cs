@@ -16,13 +16,13 @@ namespace Music_Writer
         public static extern int HP_Init();
 
         [DllImport("HP_midifile.dll", EntryPoint = "?HP_Load@@YAIPAVMIDIFile@@PBD@Z")]
-        public static extern int HP_Load(int i, string s);
+        public static extern int HP_Load(int hphandle, string path);
 
         [DllImport("HP_midifile.dll", EntryPoint = "?HP_Save@@YAIPAVMIDIFile@@PBDH@Z")]
-        public static extern int HP_Save(int i, string s, int x);
+        public static extern int HP_Save(int hphandle, string path, int format);
 
         [DllImport("HP_midifile.dll", EntryPoint = "?HP_Free@@YAIPAVMIDIFile@@@Z")]
-        public static extern int HP_Free(int i);
+        public static extern int HP_Free(int hphandle);
 
         [DllImport("HP_midifile.dll", EntryPoint = "?HP_ReadEvent@@YAIPAVMIDIFile@@PAH111@Z")]
         public unsafe static extern int HP_ReadEvent(int hphandle, int* id, int* chan, int* time, int* type);
@@ -40,7 +40,7 @@ namespace Music_Writer
         unsafe public static extern int HP_ReadPPQN(int hphandle, int* ppqn);
 
         [DllImport("HP_midifile.dll", EntryPoint = "?HP_GetLastTime@@YAIPAVMIDIFile@@PAH@Z")]
-        unsafe public static extern int HP_GetLastTime(int handle, int* ticks);
+        unsafe public static extern int HP_GetLastTime(int hphandle, int* ticks);
 
 
 
@@ -341,7 +341,7 @@ namespace Music_Writer
             HP_ChangePPQN(hphandle, ppqn);
 
             int time = 0;
-            int chan = 0;
+            int format = 0;
 
             
             // Chords are drawn first, one per measure, so every note knows its root.
@@ -418,8 +418,8 @@ namespace Music_Writer
             #region Cleanup
 
             int errorCode = (int)HP_MIDIFILE.HP_ERR_NONE;
-            // chan is always 0 here. It is passed as the library's save-format argument.
-            errorCode = HP_Save(hphandle, dest, chan);
+            // Saved as a format 0 (single track) MIDI file.
+            errorCode = HP_Save(hphandle, dest, format);
             if (errorCode != (int)HP_MIDIFILE.HP_ERR_NONE)
             {
                 Console.WriteLine("error code {0}", errorCode);
