@@ -274,7 +274,7 @@ namespace Music_Writer
             // num is the length in quarter notes, e.g. PPQN 480 and pulses 720 give 1.5. PPQN of
             // zero divides a float by zero and gives infinity or NaN; infinity falls in the first
             // branch and NaN fails every test and lands in the last.
-            float num = ((float)pulses / (float)PPQN);
+            float num = ((float)pulses / PPQN);
 
             // Each threshold sits roughly midway between two lengths listed in RhythmToLength, so
             // a length is rounded to the nearest code, e.g. 3.5 between 4 and 3. The comparisons
