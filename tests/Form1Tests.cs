@@ -8,7 +8,7 @@ using Xunit;
 namespace Music_Writer.Tests
 {
     /// <summary>
-    /// The jobs through Form1 as the program joins them: a shown window (under Xvfb), its order
+    /// Learn and Compose through Form1 as a user drives them: a shown window (under Xvfb), its order
     /// boxes and Output destination filled in, and its Learn and Compose buttons clicked. The folder
     /// field is the one that Select Training Songs... sets.
     /// </summary>
